@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using ButtonEnhance;
 
 /// <summary>
 /// 좌표형 플로우 퍼즐에서 각 칸에 대한 정보

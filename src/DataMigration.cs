@@ -55,8 +55,8 @@ public class DataMigration : MonoBehaviour
                 // so 10 hints.
                 int hintCount = Mathf.CeilToInt(originalCoin / 300.0f);
                 PriveLio.Wallet.Gain("Hint", hintCount * 5, "Migration.Start");
-                // The negative amount is passed to Use so the whole coin balance is cleared.
-                PriveLio.Wallet.Use("Coin", -originalCoin);
+                // Use spends the count it is given, so spending the whole balance clears the coins.
+                PriveLio.Wallet.Use("Coin", originalCoin);
             }
 
             PlayerPrefs.SetString("DataCoinMigrationVersion", PriveLio.Context.BMPlatform.appID + " v" + PriveLio.NativeInterface.GetBundleVersion());

@@ -70,7 +70,7 @@ public class GiftPopupHandler : MonoBehaviour, IPopupWnd
 	private void OnEscape()
 	{
 		Sound.Play("sfx3-btn-next");
-        Scene.ClosePopup("GifePopup");
+        Scene.ClosePopup("GiftPopup");
 	}
 
 
@@ -84,7 +84,7 @@ public class GiftPopupHandler : MonoBehaviour, IPopupWnd
 			plan.DeliverGift();
         }
 
-        Scene.ClosePopup("GifePopup");
+        Scene.ClosePopup("GiftPopup");
 	}
 
     
