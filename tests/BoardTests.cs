@@ -87,8 +87,8 @@ public class BoardTests
         other.InvalidateCell(NewCell(2, 2), holes[0].path, Color.white, true);
         other.InvalidateCell(c, holes[0].path, red, true);
         Assert.False(Shown(other.bendSprites[(int)Cell.eBendDirection.LEFT_UP]));
-        c.InvalidateCell(NewCell(1, 2), holes[0].path, red, true);
-        Assert.False(Shown(c.bendSprites[(int)Cell.eBendDirection.LEFT_DOWN]));
+        c.InvalidateCell(other, holes[0].path, red, true);
+        Assert.False(Shown(c.bendSprites[(int)Cell.eBendDirection.RIGHT_DOWN]));
 
         holes[0].path.InvalidatePath(false, 0);
         Assert.False(Shown(b.pathSprites[(int)Cell.eDirection.UP]));
@@ -109,6 +109,7 @@ public class BoardTests
         Cell a = NewCell(0, 0), b = NewCell(1, 0), c = NewCell(1, 1);
         var holes = Link(a, c, a, b, c);
 
+        b.notFilledBg.color = Const.FlowColors[0];
         b.ShowNotFilledAnimation(true);
         var seen = new HashSet<Color>();
         for (int i = 0; i < 100; i++)
