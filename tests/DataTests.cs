@@ -50,6 +50,7 @@ public class DataTests
         FirebaseMessaging.ReceiveToken("token1");
         Assert.Equal("token1", AppsFlyer.uninstallToken);
         Assert.Contains("devicetoken:token1", log.ToString());
+        Host.Pause(true);
         Host.Quit();
         FirebaseMessaging.ReceiveToken("token2");
         Assert.Equal("token1", AppsFlyer.uninstallToken);
