@@ -22,10 +22,10 @@ public static class FacebookSync
     }
 
     // Takes the server's value of a key, and tells whether that changed it
-    static bool Pull<R>(Data.Context<R> context) where R : class, new()
+    static bool Pull<R>(Dictionary<string, string> server, Data.Context<R> context) where R : class, new()
     {
         string value;
-        if (!Server().TryGetValue(context.key, out value) || value == PlayerPrefs.GetString(context.key))
+        if (!server.TryGetValue(context.key, out value) || value == PlayerPrefs.GetString(context.key))
             return false;
         PlayerPrefs.SetString(context.key, value);
         context.Reload();
@@ -54,12 +54,13 @@ public static class FacebookSync
 
     public static void SyncAllPackageLevelClearInfo(Action<SYNC_MESSAGE, Data.Package, bool> callback)
     {
+        var server = Server();
         var packages = Root.packageTables.packages;
         for (int i = 0; i < packages.Length; i++)
         {
-            bool changed = Pull(packages[i]);
+            bool changed = Pull(server, packages[i]);
             foreach (var level in packages[i].levelTables.levels)
-                changed |= Pull(level);
+                changed |= Pull(server, level);
             callback(changed ? SYNC_MESSAGE.SUCCESS_CHANGED : SYNC_MESSAGE.SUCCESS_NOTCHANGED, packages[i], i == packages.Length - 1);
         }
     }
@@ -74,9 +75,10 @@ public static class FacebookSync
 
     public static void SyncAllTrialPackageClearInfo(Action<bool> callback)
     {
+        var server = Server();
         foreach (var trial in Root.packageTables.trialPackages)
             foreach (var timeAttack in trial.timeAttack)
-                Pull(timeAttack);
+                Pull(server, timeAttack);
         callback(true);
     }
 

@@ -77,7 +77,9 @@ namespace PriveLio
         static void Change(string item, int count)
         {
             var items = Items();
-            items[item] = GetItemCount(item) + count;
+            int current;
+            items.TryGetValue(item, out current);
+            items[item] = current + count;
             PlayerPrefs.SetString("Wallet", JsonSerializer.Serialize(items));
             if (itemChangedCallback != null)
                 itemChangedCallback(new InventoryItem { name = item }, items[item]);
