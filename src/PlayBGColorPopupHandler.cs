@@ -7,6 +7,8 @@ using UnityEngine;
 public class PlayBGColorPopupHandler : MonoBehaviour, IPopupWnd
 {
     public ColorIndicator indicator;
+    public ColorHuePicker huePicker;
+    public ColorBrightnessPicker brightnessPicker;
 
     HSBColor color;
 
@@ -19,6 +21,9 @@ public class PlayBGColorPopupHandler : MonoBehaviour, IPopupWnd
         Messenger<bool>.Broadcast("REQUEST_BLUR", true);
 
         color = DataContainer<Data.Root>.Data.options.record.bgColor;
+        // The sliders start at the saved colour
+        huePicker.SendMessage("SetColor", color);
+        brightnessPicker.SendMessage("SetColor", color);
         ApplyColor();
     }
 
@@ -27,11 +32,12 @@ public class PlayBGColorPopupHandler : MonoBehaviour, IPopupWnd
         Messenger<bool>.Broadcast("REQUEST_BLUR", false);
     }
 
-    // A hue from the hue picker is a full colour
+    // A hue from the hue picker is a full colour: full saturation and brightness
     void SetHue(float hue)
     {
         color.h = hue;
         color.s = 1;
+        color.b = 1;
         ApplyColor();
     }
 

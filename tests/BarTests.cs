@@ -160,10 +160,9 @@ public class BarTests
         var slider = new GameObject("slider");
         slider.transform.parent = parent.transform;
         slider.transform.localPosition = new Vector3(0, y, 0);
-        slider.AddComponent<BoxCollider>().size = new Vector3(4.4f, 1, 1);
+        slider.AddComponent<BoxCollider>().size = new Vector3(4, 1, 1);
         slider.AddComponent<T>();
         var drag = slider.AddComponent<HueDraggable>();
-        drag.extra = 0.4f;
         drag.fixY = true;
         drag.thumb = Child<Transform>(drag);
         drag.white = Child<Renderer>(drag).gameObject;
@@ -197,7 +196,17 @@ public class BarTests
         popup.indicator.boardBg = Child<tk2dSprite>(popup);
         var hue = Slider<ColorHuePicker>(popup, 0);
         var brightness = Slider<ColorBrightnessPicker>(popup, -2);
+        popup.huePicker = hue.GetComponent<ColorHuePicker>();
+        popup.brightnessPicker = brightness.GetComponent<ColorBrightnessPicker>();
         Scene.ShowPopup("PlayBGColorPopup");
+
+        // A new install has no colour yet: a hue is shown at full brightness
+        Drag(-1, 0, -1);
+        var play = Build.Add<ChangePlaySceneBG>("PlayScene");
+        play.bg = Child<tk2dSprite>(play);
+        DataContainer<Root>.SetPostfix("NEW");
+        play.Refresh();
+        Assert.Equal(new Color(0.5f, 0, 1), play.bg.color);
 
         Drag(1, -2, -3);
         Assert.Equal(-2f, brightness.thumb.localPosition.x, 4);
@@ -207,23 +216,23 @@ public class BarTests
         Assert.Equal(new Color(0, 0.945f, 0.945f), popup.indicator.boardBg.color);
         Drag(0, 3, 1);
         Assert.Equal(0f, hue.thumb.localPosition.x, 4);
-
-        var play = Build.Add<ChangePlaySceneBG>("PlayScene");
-        play.bg = Child<tk2dSprite>(play);
-        DataContainer<Root>.SetPostfix("NEW");
         play.Refresh();
-        Assert.Equal(new Color(0, 1, 1), play.bg.color);
         Assert.False(play.IsDark());
 
         Drag(0, 0, 1.9f);
         Assert.Equal(Color.white, popup.indicator.playBg.color);
         Assert.Equal(new Color(0.945f, 0.945f, 0.945f), popup.indicator.boardBg.color);
-        Drag(-2, -2, 1);
+        Drag(-1.5f, -2, 1);
         Assert.Equal(new Color(0.25f, 0.25f, 0.25f), popup.indicator.playBg.color);
         Assert.Equal(new Color(0.305f, 0.305f, 0.305f), popup.indicator.boardBg.color);
         play.Refresh();
         Assert.True(play.IsDark());
         Assert.Equal(new Color(0.25f, 0.25f, 0.25f), play.bg.color);
+
+        // Opened again, the hue thumb starts at the saved hue 0.5
+        Scene.ClosePopup("PlayBGColorPopup");
+        Scene.ShowPopup("PlayBGColorPopup");
+        Assert.Equal(0f, hue.thumb.localPosition.x, 4);
         root.SetActive(false);
     }
 
