@@ -30,9 +30,9 @@ public static class TableRecord
             using (Stream stream = Open(File.OpenRead(path), compressed, CompressionMode.Decompress))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
-        catch (Exception e)
+        catch (Exception e) when (catchException)
         {
-            Failed(path, e, catchException);
+            Failed(path, e);
             return new T();
         }
     }
@@ -47,9 +47,9 @@ public static class TableRecord
             using (Stream stream = Open(File.Create(path), compressed, CompressionMode.Compress))
                 new XmlSerializer(typeof(T)).Serialize(stream, record);
         }
-        catch (Exception e)
+        catch (Exception e) when (catchException)
         {
-            Failed(path, e, catchException);
+            Failed(path, e);
         }
     }
 
@@ -58,10 +58,8 @@ public static class TableRecord
         return compressed ? new GZipStream(file, mode) : file;
     }
 
-    static void Failed(string path, Exception e, bool catchException)
+    static void Failed(string path, Exception e)
     {
-        if (!catchException)
-            throw e;
         Debug.Log(path + ": " + e.Message);
         lastException = true;
     }

@@ -90,13 +90,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.Find(type.IsInstanceOfType); }
 
-        public T GetComponent<T>()
-        {
-            foreach (var component in components)
-                if (component is T found)
-                    return found;
-            return default(T);
-        }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
         public void SendMessage(string methodName, object value = null)
         {
