@@ -10,7 +10,7 @@ public class ColorBrightnessPicker : MonoBehaviour
 
     void OnDrag (Vector3 point)
     {
-        // Only the x of the drag point is forwarded as brightness.
-        Scene.SendMessage<PlayBGColorPopupHandler>("SetBrightness", point.x);
+        // x of the drag point is forwarded as saturation and y as brightness.
+        Scene.SendMessage<PlayBGColorPopupHandler>("SetSaturationBrightness", new Vector2(point.x, point.y));
     }
 }

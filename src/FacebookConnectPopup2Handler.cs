@@ -214,6 +214,7 @@ public class FacebookConnectPopup2Handler : MonoBehaviour, IPopupWnd
 				{
 					FacebookSync.SavePurchasedInfo();
 				}
+                Scene.Unlock();
                 // The popup is closed only from the purchase sync callback, even when nothing was
                 // synced. The other two syncs never close it.
                 Scene.ClosePopup("FacebookConnect2Popup", true);

@@ -211,6 +211,7 @@ public class FacebookConnectPopupHandler : MonoBehaviour, IPopupWnd
 				{
 					FacebookSync.SavePurchasedInfo();
 				}
+                Scene.Unlock();
                 // Only this callback closes the popup, whether or not anything synced.
                 Scene.ClosePopup("FacebookConnectPopup", true);
 			});

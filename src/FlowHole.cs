@@ -24,6 +24,8 @@ public class FlowHole : MonoBehaviour
     [System.NonSerialized]
     public PuzzleData.Path path = new PuzzleData.Path();   // 이 구멍에서 시작된 경로
 
+    Vector3 restScale;  // the scale SetData gives; the pulse grows from it and returns to it
+
     // 색상환에서 빨강 성분
     int red(int index)
     {
@@ -145,6 +147,7 @@ public class FlowHole : MonoBehaviour
         }
         transform.localPosition = position;
         transform.localScale = scale;
+        restScale = scale;
 
         this.flowIndex = flowIndex;
         this.flowCount = flowCount;
@@ -260,12 +263,12 @@ public class FlowHole : MonoBehaviour
     void ScaleUpAnimation()
     {
         iTween.Stop(gameObject);
-        gameObject.transform.localScale = Vector3.one;
-        iTween.ScaleTo(gameObject, iTween.Hash("x", 1.2f, "y", 1.2f, "time", 0.2f, "oncomplete", "ScaleDownAnimation"));
+        gameObject.transform.localScale = restScale;
+        iTween.ScaleTo(gameObject, iTween.Hash("x", restScale.x * 1.2f, "y", restScale.y * 1.2f, "time", 0.2f, "oncomplete", "ScaleDownAnimation"));
     }
 
     void ScaleDownAnimation()
     {
-        iTween.ScaleTo(gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f));
+        iTween.ScaleTo(gameObject, iTween.Hash("x", restScale.x, "y", restScale.y, "time", 0.2f));
     }
 }

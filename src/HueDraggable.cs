@@ -26,7 +26,7 @@ public class HueDraggable : MonoBehaviour
         halfColSize = colSize * 0.5f;
     }
 
-	void FixedUpdate ()
+	void Update ()
     {
         // A drag starts only when the press ray hits this collider within 100 units. A press
         // elsewhere cancels any drag.
@@ -64,7 +64,8 @@ public class HueDraggable : MonoBehaviour
             else
             {
                 // Maps local x onto a value from 1 to 0 from left to right. With colSize 4, x = -2
-                // gives 1, x = 0 gives 0.5, and x = 2 gives 0. The shown pickers read only x.
+                // gives 1, x = 0 gives 0.5, and x = 2 gives 0. The hue picker reads only x; the brightness
+                // picker reads y too.
                 Vector3 designatedPos = (Vector3.one - (thumb.localPosition + (Vector3.right * halfColSize))/ colSize);
 
                 SendMessage("OnDrag", designatedPos);

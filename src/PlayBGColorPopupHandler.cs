@@ -41,9 +41,10 @@ public class PlayBGColorPopupHandler : MonoBehaviour, IPopupWnd
         ApplyColor();
     }
 
-    void SetBrightness(float brightness)
+    void SetSaturationBrightness(Vector2 sb)
     {
-        color.b = brightness;
+        color.s = sb.x;
+        color.b = sb.y;
         ApplyColor();
     }
 

@@ -24,6 +24,7 @@ public class StarEffect : MonoBehaviour {
 				// position and colour are restored here instead.
 				if (seq != null && !seq.isComplete) {
 					seq.Kill();
+					seq = null;
 				}
 
 				ResetPosition();

@@ -42,7 +42,7 @@ public class TopMenuOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase {
 		if (newTitle == "About" || newTitle == "Achievement") {
 			store.SetActive (false);
 		}
-		else if (newTitle.Contains ("Packages")) {
+		else if (newTitle != null && newTitle.Contains ("Packages")) {
 
 			// A title such as "Jump\nPackages" gives mode "Jump", which is recoloured and shown
 			// above the word Packages.

@@ -41,7 +41,7 @@ public static class tk2dCameraExt
 			return new UnityEngine.Vector2(cam.ScreenExtents.width, cam.ScreenExtents.height);		
 		}
 			
-		var overrideExtents = UnityEngine.Vector2.zero;
+		var overrideExtents = new UnityEngine.Vector2(cam.NativeScreenExtents.width, cam.NativeScreenExtents.height);
 		var overrideRes = UnityEngine.Vector2.zero;
 		
 		overrideRes = cam.NativeResolution;
@@ -75,7 +75,7 @@ public static class tk2dCameraExt
 				overrideExtents.y = cam.NativeScreenExtents.height;
 				break;
 		}
-		// Any mode other than FitWidth or FitHeight leaves both extents at zero.
+		// Any mode other than FitWidth or FitHeight keeps the native screen extents.
 		return overrideExtents;
 	}
 }

@@ -23,6 +23,8 @@ public class BarTests
 
         bar.OnEnterUIOveray("About");
         Assert.False(bar.store.activeSelf);
+        bar.OnEnterUIOveray(null);
+        Assert.True(bar.store.activeSelf);
         bar.OnEnterUIOveray("Settings");
         Assert.True(bar.store.activeSelf);
         Assert.Equal("Settings", bar.title.text);
@@ -37,7 +39,7 @@ public class BarTests
         Messenger<bool>.Broadcast("REQUEST_BLUR", false);
         Build.Frames(12);
         Assert.Equal(Vector3.zero, bar.form.localPosition);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 5; i++)
             bar.OnLeaveUIOveray();
         Messenger<bool>.Broadcast("REQUEST_BLUR", true);
         Build.Frames(12);
@@ -111,6 +113,15 @@ public class BarTests
         Assert.False(bar.stars[1].Visible || bar.stars[2].Visible);
         Assert.True(bar.stars[0].Visible);
         Assert.Equal(Vector3.zero, bar.stars[1].star.transform.localPosition);
+        // Shown again while it falls, a star still falls when hidden later
+        var falling = bar.stars[2];
+        falling.Visible = true;
+        falling.Visible = false;
+        Build.Frames(2, 0.1f);
+        falling.Visible = true;
+        falling.Visible = false;
+        Build.Frames(8, 0.1f);
+        Assert.False(falling.Visible);
 
         var count = bar.coverOrClearCount.GetComponent<Renderer>();
         bar.SendMessage("ShowNotFilledMark", true);
@@ -155,16 +166,21 @@ public class BarTests
         done();
     }
 
-    static HueDraggable Slider<T>(Component parent, float y) where T : Component
+    // A hue strip 1 high, or a saturation (x) and brightness (y) square 4 high; the thumb moves from
+    // the track's bottom middle
+    static HueDraggable Slider<T>(Component parent, float y, float height) where T : Component
     {
         var slider = new GameObject("slider");
         slider.transform.parent = parent.transform;
         slider.transform.localPosition = new Vector3(0, y, 0);
-        slider.AddComponent<BoxCollider>().size = new Vector3(4, 1, 1);
+        slider.AddComponent<BoxCollider>().size = new Vector3(4, height, 1);
         slider.AddComponent<T>();
         var drag = slider.AddComponent<HueDraggable>();
-        drag.fixY = true;
-        drag.thumb = Child<Transform>(drag);
+        drag.fixY = height == 1;
+        var track = new GameObject("track").transform;
+        track.localPosition = new Vector3(0, y - height / 2, 0);
+        drag.thumb = new GameObject("thumb").transform;
+        drag.thumb.parent = track;
         drag.white = Child<Renderer>(drag).gameObject;
         drag.white.GetComponent<Renderer>().bounds = new Bounds(Vector3.zero, new Vector3(0.5f, 1, 0));
         return drag;
@@ -194,8 +210,8 @@ public class BarTests
         popup.indicator = Child<ColorIndicator>(popup);
         popup.indicator.playBg = Child<tk2dSprite>(popup);
         popup.indicator.boardBg = Child<tk2dSprite>(popup);
-        var hue = Slider<ColorHuePicker>(popup, 0);
-        var brightness = Slider<ColorBrightnessPicker>(popup, -2);
+        var hue = Slider<ColorHuePicker>(popup, 0, 1);
+        var brightness = Slider<ColorBrightnessPicker>(popup, -4, 4);
         popup.huePicker = hue.GetComponent<ColorHuePicker>();
         popup.brightnessPicker = brightness.GetComponent<ColorBrightnessPicker>();
         Scene.ShowPopup("PlayBGColorPopup");
@@ -208,8 +224,9 @@ public class BarTests
         play.Refresh();
         Assert.Equal(new Color(0.5f, 0, 1), play.bg.color);
 
-        Drag(1, -2, -3);
+        Drag(1, -4, -3);
         Assert.Equal(-2f, brightness.thumb.localPosition.x, 4);
+        Assert.Equal(new Color(0.25f, 0, 0.5f), popup.indicator.playBg.color);
         Drag(0.5f, 0, 0);
         Assert.Equal(0f, hue.thumb.localPosition.x, 4);
         Assert.Equal(new Color(0, 1, 1), popup.indicator.playBg.color);
@@ -222,12 +239,12 @@ public class BarTests
         Drag(0, 0, 1.9f);
         Assert.Equal(Color.white, popup.indicator.playBg.color);
         Assert.Equal(new Color(0.945f, 0.945f, 0.945f), popup.indicator.boardBg.color);
-        Drag(-1.5f, -2, 1);
-        Assert.Equal(new Color(0.25f, 0.25f, 0.25f), popup.indicator.playBg.color);
-        Assert.Equal(new Color(0.305f, 0.305f, 0.305f), popup.indicator.boardBg.color);
+        Drag(-1.5f, -3, 1);
+        Assert.Equal(new Color(0.1875f, 0.25f, 0.25f), popup.indicator.playBg.color);
+        Assert.Equal(new Color(0.2425f, 0.305f, 0.305f), popup.indicator.boardBg.color);
         play.Refresh();
         Assert.True(play.IsDark());
-        Assert.Equal(new Color(0.25f, 0.25f, 0.25f), play.bg.color);
+        Assert.Equal(new Color(0.1875f, 0.25f, 0.25f), play.bg.color);
 
         // Opened again, the hue thumb starts at the saved hue 0.5
         Scene.ClosePopup("PlayBGColorPopup");
@@ -257,7 +274,7 @@ public class BarTests
         Assert.Equal(new[] { 2048f, 1536f }, new[] { cam.GetOverrideResolution().x, cam.GetOverrideResolution().y });
         Assert.Equal(new[] { 20f, 20f }, new[] { cam.GetOverrideExtents().x, cam.GetOverrideExtents().y });
         cam.CurrentResolutionOverride.autoScaleMode = tk2dCameraResolutionOverride.AutoScaleMode.None;
-        Assert.Equal(0f, cam.GetOverrideExtents().x);
+        Assert.Equal(10f, cam.GetOverrideExtents().x);
         cam.forceResolutionInEditor = true;
         cam.ScreenExtents = new Rect(0, 0, 7, 9);
         Assert.Equal(9f, cam.GetOverrideExtents().y);

@@ -194,14 +194,14 @@ public class BoardTests
         holes[0].StartAnimation();
         PuzzleInfo.IsFlowLink = false;
         Build.Frames(11);
-        Assert.Equal(1.2f, holes[0].transform.localScale.x, 5);
+        Assert.Equal(1.08f, holes[0].transform.localScale.x, 5);
         Build.Frames(11);
-        Assert.Equal(1f, holes[0].transform.localScale.x, 5);
+        Assert.Equal(0.9f, holes[0].transform.localScale.x, 5);
         Build.Frames(133);
-        Assert.True(holes[0].transform.localScale.x > 1f);
+        Assert.True(holes[0].transform.localScale.x > 0.9f);
         holes[0].StopAnimation();
         Build.Frames(200);
-        Assert.Equal(1f, holes[0].transform.localScale.x, 5);
+        Assert.Equal(0.9f, holes[0].transform.localScale.x, 5);
 
         holes[1].StartAnimation();
         Build.Frames(5);

@@ -70,8 +70,9 @@ public class PopupTests
         Assert.Equal(new List<bool> { true, false }, blur);
         Assert.False(((GameObject)popup.button).GetComponent<BoxCollider>().enabled);
 
+        Assert.False(Scene.IsLocked);
+
         // Logged in already: nothing to do
-        Scene.Unlock();
         Show(name, FacebookConnectState.LOGIN_STEP1);
         Assert.True(((GameObject)popup.button).GetComponent<BoxCollider>().enabled);
         root.SendMessage("OnClickOK", null);
