@@ -195,10 +195,7 @@ public class Cell : MonoBehaviour
     {
         this.point = point;
 
-        int x = point.x;
-        int y = point.y;
-
-        this.name = string.Format("Cell_{0}_{1}", x, y);
+        this.name = string.Format("Cell_{0}_{1}", point.x, point.y);
     }
 
     /// <summary>

@@ -10,9 +10,7 @@ public class DataMigration : MonoBehaviour
     /// </summary>
     void Start()
     {
-        bool has = PlayerPrefs.HasKey("DataMigrationVersion");
-
-        if (!has)
+        if (!PlayerPrefs.HasKey("DataMigrationVersion"))
         {
             var pkgs = DataContainer<Root>.Data.packageTables.packages;
             MigrationSubLevel(pkgs);
@@ -27,17 +25,12 @@ public class DataMigration : MonoBehaviour
         // the coin step earlier would skip it.
         if (PackageHelper.currentMode == GameMode.Original)
         {
-            bool has2 = PlayerPrefs.HasKey("DataCoinMigrationVersion");
-
-            if (!has2)
+            if (!PlayerPrefs.HasKey("DataCoinMigrationVersion"))
             {
                 Debug.Log("(+ _+)/ This Version is lower than v2.0");
                 MigrationOriginalPackage();
 
-                string platformId = PriveLio.Context.BMPlatform.appID;
-                string version = PriveLio.NativeInterface.GetBundleVersion();
-                string value = $"{platformId} v{version}";
-                PlayerPrefs.SetString("OriginalPackageMigrationVersion", value);
+                PlayerPrefs.SetString("OriginalPackageMigrationVersion", PriveLio.Context.BMPlatform.appID + " v" + PriveLio.NativeInterface.GetBundleVersion());
             }
             else
             {
@@ -45,8 +38,7 @@ public class DataMigration : MonoBehaviour
             }
         }
 
-        bool has3 = PlayerPrefs.HasKey("DataCoinMigrationVersion");
-        if (!has3)
+        if (!PlayerPrefs.HasKey("DataCoinMigrationVersion"))
         {
             var originalCoin = PriveLio.Wallet.GetItemCount("Coin");
             if (originalCoin > 0)
@@ -62,8 +54,7 @@ public class DataMigration : MonoBehaviour
             PlayerPrefs.SetString("DataCoinMigrationVersion", PriveLio.Context.BMPlatform.appID + " v" + PriveLio.NativeInterface.GetBundleVersion());
         }
 
-        bool has4 = PlayerPrefs.HasKey("DataPackagesIapMigrationVersion");
-        if (!has4)
+        if (!PlayerPrefs.HasKey("DataPackagesIapMigrationVersion"))
         {
             MigrationPackageIapReward();
 

@@ -94,8 +94,7 @@ public class Director : MonoBehaviour
         Scene.ChangeTo("IntroScene", null);
 
         //최초 실행시 사운드를 세팅
-        float value = DataContainer<Data.Root>.Data.options.record.sfx ? 1.0f : 0.0f;
-        AudioListener.volume = value;
+        AudioListener.volume = DataContainer<Data.Root>.Data.options.record.sfx ? 1.0f : 0.0f;
 
         ShowBanner();
 

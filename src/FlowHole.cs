@@ -190,8 +190,7 @@ public class FlowHole : MonoBehaviour
         if (!showLabel)
             return;
 
-        string text = FlowLabelText(flowIndex);
-        textLabel.text = text;
+        textLabel.text = FlowLabelText(flowIndex);
         textLabel.Commit();
     }
 

@@ -42,9 +42,7 @@ public static class tk2dCameraExt
 		}
 			
 		var overrideExtents = new UnityEngine.Vector2(cam.NativeScreenExtents.width, cam.NativeScreenExtents.height);
-		var overrideRes = UnityEngine.Vector2.zero;
-		
-		overrideRes = cam.NativeResolution;
+		var overrideRes = cam.NativeResolution;
 
 		// hack
 		if(UnityEngine.Screen.orientation == UnityEngine.ScreenOrientation.Portrait)
