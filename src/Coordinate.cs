@@ -59,7 +59,7 @@ public class Coordinate
     // 퍼즐 좌표를 월드 좌표로 변환
     public static Vector3 PuzzleToWorld(Point point)
     {
-        return PuzzleToWorld((float)point.x, (float)point.y);
+        return PuzzleToWorld(point.x, point.y);
     }
 
     public static Vector3 PuzzleToWorld(float x, float y)

@@ -44,7 +44,7 @@ public class FacebookConnectPopup2Handler : MonoBehaviour, IPopupWnd
 		// ignore taps.
 		button.GetComponent<BoxCollider>().enabled = true;
 
-		switch ((FacebookConnectState)param)
+		switch (facebookState)
 		{
 		case FacebookConnectState.LOGIN_STEP1:
 			message.text = string.Concat("Would you like to play the same\n", Context.BMPlatform.appID, " game on all\ndevices?");

@@ -43,7 +43,7 @@ public class FacebookConnectPopupHandler : MonoBehaviour, IPopupWnd
 		// Re-enabled on every open because OnClickOK disables it.
 		button.GetComponent<BoxCollider>().enabled = true;
 
-		switch ((FacebookConnectState)param)
+		switch (facebookState)
 		{
 		case FacebookConnectState.LOGIN_STEP1:
 			message.text = string.Concat("Would you like to play the same\n", Context.BMPlatform.appID, " game on all\ndevices?");
