@@ -487,12 +487,12 @@ public class Cell : MonoBehaviour
 
         // Falls back to the start hole; a cell with neither hole would throw here.
         FlowHole flowHole = (null == this.flowHole) ? startHole : this.flowHole;
-        Color oringColor = flowHole.color;
-        oringColor.a = 0.75f;
+        Color highlightColor = flowHole.color;
+        highlightColor.a = 0.75f;
         bg.color = Color.clear;
 
         var parms = new TweenParms();
-        parms.Prop("color", oringColor);
+        parms.Prop("color", highlightColor);
         parms.Ease(EaseType.EaseOutQuad);
         parms.Loops(2, LoopType.Yoyo); //두번 실행
         parms.OnComplete(delegate()
